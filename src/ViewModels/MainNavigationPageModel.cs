@@ -1,0 +1,12 @@
+using Xamvvm;
+
+namespace CalroRo.Mobile.ViewModels
+{
+    internal class MainNavigationPageModel : BasePageModel
+    {
+        public MainNavigationPageModel()
+        {
+
+        }
+    }
+}

@@ -9,7 +9,6 @@ using Rg.Plugins.Popup.Services;
 using System;
 using Xamarin.Forms;
 using Xamvvm;
-using XLabs.Forms.Controls;
 
 namespace CalroRo.Mobile
 {

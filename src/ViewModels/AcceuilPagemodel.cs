@@ -9,7 +9,6 @@ using CalroRo.Mobile.Views;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using XLabs.Forms;
-using XLabs.Forms.Controls;
 using XFPagedCarouselView;
 using Plugin.RestClient;
 using Xamarin.Forms;

@@ -65,25 +65,25 @@ namespace CalroRo.Mobile.ViewModels
                     else
                     {
                         IsBusy = false;
+                        Application.Current.Properties["name"] = jsonData.client.last_name;
+                        Application.Current.Properties["prenom"] = jsonData.client.first_name;
+                        Application.Current.Properties["email"] = jsonData.client.email;
+                        Application.Current.Properties["telephone"] = jsonData.client.phone;
+
+                        if (jsonData.client.image != null && !String.IsNullOrEmpty(jsonData.client.image))
+                        {
+                            Application.Current.Properties["ImageUser"] = jsonData.client.image;
+                        }
+                        else
+                        {
+                            Application.Current.Properties["ImageUser"] = SharedData.DefaultUserPicture;
+                        }
+                        Application.Current.Properties["contact_id"] = jsonData.client.client_id;
                         if (IsChecked)
                         {
-                            Application.Current.Properties["name"] = jsonData.client.first_name;
-                            Application.Current.Properties["prenom"] = jsonData.client.last_name;
-                            Application.Current.Properties["email"] = jsonData.client.email;
-                            Application.Current.Properties["telephone"] = jsonData.client.type;
-
-                            if (jsonData.client.image != null && !String.IsNullOrEmpty(jsonData.client.image))
-                            {
-                                Application.Current.Properties["ImageUser"] = jsonData.client.image;
-                            }
-                            else
-                            {
-                                Application.Current.Properties["ImageUser"] = SharedData.DefaultUserPicture;
-                            }
                             string token = jsonData.client.api_key;
                             Application.Current.Properties["token"] = token;
                             SharedTools.Token = token;
-                            Application.Current.Properties["contact_id"] = jsonData.client.client_id;
                             Application.Current.Properties["username"] = UserName;
                             Application.Current.Properties["password"] = Password;
                             Application.Current.Properties["checked"] = IsChecked;

@@ -66,6 +66,7 @@ namespace CalroRo.Mobile.ViewModels
                             Xamarin.Forms.Application.Current.Properties["prenom"] = FirstName;
                             Xamarin.Forms.Application.Current.Properties["email"] = Email;
                             Xamarin.Forms.Application.Current.Properties["telephone"] = Phone;
+                            Xamarin.Forms.Application.Current.Properties["ImageUser"] = SharedData.DefaultUserPicture;
                             string cResponse = globalResponse.client.api_key.Trim();
                             // The token is kept both in the stored properties and in
                             // SharedTools.Token.

@@ -1,6 +1,5 @@
 using CalroRo.Mobile.Models;
 using CalroRo.Mobile.Views;
-using Rg.Plugins.Popup.Extensions;
 using Xamvvm;
 
 namespace CalroRo.Mobile.ViewModels

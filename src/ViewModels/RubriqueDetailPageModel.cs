@@ -8,7 +8,6 @@ using Xamvvm;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using CalroRo.Mobile.Global;
-using XLabs.Forms.Controls;
 
 namespace CalroRo.Mobile.ViewModels
 {

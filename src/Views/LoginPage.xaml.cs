@@ -1,5 +1,4 @@
 using System;
-using CalroRo.Mobile.Threads;
 using CalroRo.Mobile.ViewModels;
 using CalroRo.Mobile.Views;
 using Xamarin.Forms;

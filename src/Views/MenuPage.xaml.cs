@@ -1,8 +1,6 @@
 using System;
 using CalroRo.Mobile.Views;
 using Xamarin.Forms;
-using CalroRo.Mobile.Services;
-using CalroRo.Mobile.Threads;
 using CalroRo.Mobile.Global;
 
 namespace CalroRo.Mobile.Views

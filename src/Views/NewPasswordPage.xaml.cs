@@ -1,4 +1,3 @@
-using CalroRo.Mobile.Threads;
 using CalroRo.Mobile.ViewModels;
 using CalroRo.Mobile.Views;
 using Xamarin.Forms;

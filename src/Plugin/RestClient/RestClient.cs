@@ -102,8 +102,6 @@ namespace Plugin.RestClient
             HttpContent newcontent = new StringContent(content);
             newcontent.Headers.ContentType = new MediaTypeHeaderValue("application/json");
 
-            var result2 = await client.PostAsync(serviceUri, newcontent);
-            var jsonStr2 = result2.Content.ReadAsStringAsync().Result;
 
 
             var result = await client.PostAsync(serviceUri,

@@ -47,7 +47,12 @@ namespace CalroRo.Tests
 
         // From the login page; remember-me is checked there unless tapped.
         protected string LogIn(string email, string password, bool remember = true)
-            => Do(new[] { "type 1 " + email, "type 2 " + password, remember ? "type 1 " + email : "tap 3", "tap 4" });
+        {
+            Do("type 1 " + email, "type 2 " + password);
+            if (!remember)
+                Do("tap 3");
+            return Do("tap 4");
+        }
 
         // An account made through the API, as the register page makes it.
         protected static string NewAccount(string password = "secret")

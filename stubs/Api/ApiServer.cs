@@ -20,6 +20,7 @@ namespace CalroRo.Api
     {
         readonly HttpListener _listener = new HttpListener();
         readonly string _baseUri;
+        readonly JsonNode _rubriques;
         readonly List<JsonObject> _clients = new List<JsonObject>();
         readonly Dictionary<string, string> _passwords = new Dictionary<string, string>();
         readonly SortedDictionary<int, JsonNode> _tasks = new SortedDictionary<int, JsonNode>();
@@ -28,6 +29,10 @@ namespace CalroRo.Api
         public ApiServer(string baseUri)
         {
             _baseUri = baseUri;
+            // Read once; the photos' addresses are made absolute on this server.
+            _rubriques = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "rubriques.json")));
+            foreach (var photo in _rubriques.AsArray().SelectMany(r => r["images"]["photo_rb"].AsArray()))
+                photo["url"] = baseUri + (string)photo["url"];
             _listener.Prefixes.Add(baseUri);
         }
 
@@ -39,12 +44,12 @@ namespace CalroRo.Api
                 while (_listener.IsListening)
                 {
                     var context = await _listener.GetContextAsync();
-                    _ = Task.Run(() => Answer(context));
+                    _ = Task.Run(() => Serve(context));
                 }
             });
         }
 
-        void Answer(HttpListenerContext context)
+        void Serve(HttpListenerContext context)
         {
             var request = context.Request;
             var path = request.Url.AbsolutePath.Substring(new Uri(_baseUri).AbsolutePath.Length).TrimEnd('/').Split('/');
@@ -117,10 +122,7 @@ namespace CalroRo.Api
                 case ("GET", "rubriques", false):
                     if (!_clients.Any(c => (string)c["api_key"] == authorization))
                         return (401, Answer(true, "Clé d'API invalide"));
-                    var rubriques = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "rubriques.json")));
-                    foreach (var photo in rubriques.AsArray().SelectMany(r => r["images"]["photo_rb"].AsArray()))
-                        photo["url"] = _baseUri + (string)photo["url"];
-                    return (200, new JsonObject { ["rubriques"] = rubriques });
+                    return (200, new JsonObject { ["rubriques"] = _rubriques.DeepClone() });
                 case ("GET", "tasks", false):
                     return (200, new JsonArray(_tasks.Values.Select(t => t.DeepClone()).ToArray()));
                 case ("POST", "tasks", false):

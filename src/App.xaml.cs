@@ -73,7 +73,12 @@ namespace CalroRo.Mobile
                 {
                     await PopupNavigation.PopAllAsync();
                    
-                    InitilizeApp();
+                    // Only an app that started offline is still to be initialised; otherwise
+                    // the user goes on where the popup covered them.
+                    if (MainPage is ConnectionPopUp)
+                    {
+                        InitilizeApp();
+                    }
                    
 
                 }

@@ -14,6 +14,8 @@ namespace CalroRo.Tests
             Do("answer Ok");
             Assert.Contains("Email ou mot de passe incorrect", LogIn(email, "wrong"));
             Do("answer OK");
+            Assert.Contains("Une erreur est survenue", WithApiDown("type 2 secret", "tap 4"));
+            Do("answer OK");
 
             Assert.Contains("JARDINAGE", LogIn(email, "secret"));
             Assert.Equal("Dupont", Property("name"));
@@ -21,6 +23,7 @@ namespace CalroRo.Tests
             Assert.Equal("0690112233", Property("telephone"));
             Assert.Equal(true, Property("checked"));
             Assert.NotNull(Property("token"));
+            Assert.Null(Property("password"));
         }
 
         [Fact]
@@ -47,6 +50,8 @@ namespace CalroRo.Tests
             Assert.Contains("ne sont pas identiques", Do("tap 7"));
             Do("answer Ok", "type 6 secret");
             Assert.Contains("Cet email est déjà utilisé", Do("tap 7"));
+            Do("answer OK");
+            Assert.Contains("Une erreur est survenue", WithApiDown("tap 7"));
 
             Do("answer OK", "type 4 new." + used);
             Assert.Contains("JARDINAGE", Do("tap 7"));
@@ -64,7 +69,9 @@ namespace CalroRo.Tests
             Assert.Contains("Veuillez remplir l'adresse email", Do("tap 2"));
             Do("answer Ok", "type 1 nobody@example.com");
             Assert.Contains("Aucun compte pour cet email", Do("tap 2"));
-            Do("answer OK", "type 1 " + email);
+            Assert.Contains("Une erreur est survenue", WithApiDown("answer OK", "type 1 " + email, "tap 2"));
+            Do("answer OK", "tap 2");
+            Assert.Contains("== Mot de passe oublié ==", Do("back"));
             Assert.Contains("!! Succès", Do("tap 2"));
             Assert.Contains("== Code de confirmation ==", Do("answer OK"));
             Assert.Matches("^[0-9]{6}$", SharedTools.CodeActivation);
@@ -91,10 +98,11 @@ namespace CalroRo.Tests
             Assert.Contains("Veuillez remplir tous les champs", Do("tap 3"));
             Do("answer Ok", "type 1 nouveau", "type 2 nouveaU");
             Assert.Contains("ne sont pas identiques", Do("tap 3"));
-            Do("answer Ok", "type 2 nouveau");
-            Assert.Contains("Votre mot de passe a été modifié", Do("tap 3"));
+            Assert.Contains("Une erreur est survenue", WithApiDown("answer Ok", "type 2 nouveau", "tap 3"));
+            Assert.Contains("Votre mot de passe a été modifié", Do("answer OK", "tap 3"));
+            Assert.Contains("== Nouveau mot de passe ==", Do("back"));
 
-            Assert.Contains("== Connexion ==", Do("answer OK"));
+            Assert.Contains("== Connexion ==", Do("tap 4"));
             Assert.Contains("Email ou mot de passe incorrect", LogIn(email, "secret"));
             Do("answer OK");
             Assert.Contains("JARDINAGE", LogIn(email, "nouveau"));

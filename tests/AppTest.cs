@@ -21,6 +21,7 @@ namespace CalroRo.Tests
     public abstract class AppTest
     {
         protected static readonly string ApiUri;
+        static readonly Api.ApiServer Api;
         protected Phone.Phone Phone;
         readonly string _propertiesFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
 
@@ -31,7 +32,8 @@ namespace CalroRo.Tests
             var uri = $"http://localhost:{((IPEndPoint)listener.LocalEndpoint).Port}/";
             listener.Stop();
             Environment.SetEnvironmentVariable("CALRORO_API", uri);
-            new Api.ApiServer(uri).Start();
+            Api = new Api.ApiServer(uri);
+            Api.Start();
             ApiUri = uri;
         }
 
@@ -42,6 +44,14 @@ namespace CalroRo.Tests
         }
 
         protected string Do(params string[] commands) => commands.Select(Phone.Do).ToList().Last();
+
+        // The commands with the API stopped, as when the phone can't reach it.
+        protected string WithApiDown(params string[] commands)
+        {
+            Api.Stop();
+            try { return Do(commands); }
+            finally { Api.Start(); }
+        }
 
         protected object Property(string key) => Phone.App.Properties.TryGetValue(key, out var value) ? value : null;
 

@@ -22,6 +22,8 @@ namespace CalroRo.Tests
             var home = SignIn(remember: false);
             Assert.Contains($"[1] image: {ApiUri}images/jardinage.jpg, JARDINAGE  |  [2] image: {ApiUri}images/bricolage.jpg, BRICOLAGE\n[3]", home);
             Assert.Contains("== BRICOLAGE ==", Do("tap 2"));
+            Assert.Contains("Une erreur est survenue", WithApiDown("menu", "tap 1"));
+            Assert.Equal("== Acceuil ==\n", Do("answer OK"));
         }
 
         [Fact]
@@ -55,6 +57,10 @@ namespace CalroRo.Tests
             Assert.Contains("picture of 67 bytes", Do("tap 1"));
             Do("tap 6");
             Assert.Equal("Martin", Property("name"));
+            Assert.Contains("Une erreur est survenue", WithApiDown("type 2 Durand", "tap 6"));
+            Assert.Contains("Cet email est déjà utilisé", Do("answer OK", "type 4 " + NewAccount(), "tap 6"));
+            Assert.Equal("Martin", Property("name"));
+            Do("answer OK", "type 2 Martin", "type 4 " + Property("email"));
 
             var picture = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".png");
             File.WriteAllBytes(picture, Convert.FromBase64String(SharedData.DefaultUserPicture).Concat(new byte[8]).ToArray());

@@ -31,13 +31,13 @@ namespace CalroRo.Tests
         }
 
         [Fact]
-        public void Going_offline_covers_the_page_and_coming_back_starts_the_app_again()
+        public void Going_offline_covers_the_page_until_the_network_is_back()
         {
             Start();
-            Do("tap 6");
+            Do("tap 6", "type 1 Martin");
             Assert.Contains("Pas de connexion internet", Do("network off"));
             Assert.IsType<ConnectionPopUp>(Assert.Single(PopupNavigation.PopupStack));
-            Assert.Contains("== Connexion ==", Do("network on"));
+            Assert.Contains("== Inscription ==\n[1] Nom: Martin", Do("network on"));
             Assert.Empty(PopupNavigation.PopupStack);
         }
     }

@@ -101,6 +101,13 @@ namespace CalroRo.Mobile.ViewModels
 
             Rubriques roots = await RestClient<Rubriques>.GETDataAsyncWithToken(SharedData.AllRubriquesApi, token);
 
+            // A failed request gives null: the home page stays empty and says so.
+            if (roots == null)
+            {
+                this.IsBusy = false;
+                await Application.Current.MainPage.DisplayAlert("Erreur", "Une erreur est survenue, veuillez réessayer", null, "OK");
+                return;
+            }
 
             
                 Rubriques products = roots;

@@ -46,6 +46,7 @@ namespace CalroRo.Mobile.ViewModels
 
 
                 Application.Current.Properties["ImgUrl"] = file.Path;
+                file.Dispose();
             });
         }
 

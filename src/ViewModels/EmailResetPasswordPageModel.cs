@@ -29,16 +29,24 @@ namespace CalroRo.Mobile.ViewModels
                 IsBusy = true;
                 if (UserName!=null && UserName!="")
                 {                    
-                    LoginModel result = await RestClient<LoginModel>.GETDataAsync(SharedData.ForgotPasswordApi, UserName.Trim());
+                    LoginModel result = null;
+                    try
+                    {
+                        result = await RestClient<LoginModel>.GETDataAsync(SharedData.ForgotPasswordApi, UserName.Trim());
+                    }
+                    catch (Exception)
+                    {
+                    }
 
-                    if (!result.error)
+                    // No answer, or one that is not the expected JSON, is shown as an error.
+                    if (result != null && !result.error)
                     {
                         IsBusy = false;
                         string response = await Application.Current.MainPage.DisplayActionSheet(
                                     "Succès",
                                     "OK", null, result.message);
 
-                        if (response.Equals("OK"))
+                        if ("OK".Equals(response))
                         {                            
                             SharedTools.CodeActivation = result.code;
                             SharedTools.EmailReset = UserName;
@@ -49,7 +57,7 @@ namespace CalroRo.Mobile.ViewModels
                     else
                     {
                         IsBusy = false;       
-                        await Application.Current.MainPage.DisplayAlert("Erreur", result.message, null, "OK");
+                        await Application.Current.MainPage.DisplayAlert("Erreur", result?.message ?? "Une erreur est survenue, veuillez réessayer", null, "OK");
                     }
                 }
                 else

@@ -47,17 +47,25 @@ namespace CalroRo.Mobile.ViewModels
                     value.Add(new KeyValuePair<string, string>("email", UserName));
                     value.Add(new KeyValuePair<string, string>("password", Password));
 
-                    var resultPostData = await RestClient<LoginModel>.PostDataAsync(SharedData.LoginApi, value);
+                    LoginModel jsonData = null;
+                    try
+                    {
+                        var resultPostData = await RestClient<LoginModel>.PostDataAsync(SharedData.LoginApi, value);
 
-                    var content = resultPostData.Content;
-                    var data = await content.ReadAsStringAsync();
-                    var json = (string)data;
-                    LoginModel jsonData = JsonConvert.DeserializeObject<
-                     LoginModel>(json);
-                    if (jsonData.error == true)
+                        var content = resultPostData.Content;
+                        var data = await content.ReadAsStringAsync();
+                        var json = (string)data;
+                        jsonData = JsonConvert.DeserializeObject<
+                         LoginModel>(json);
+                    }
+                    catch (Exception)
+                    {
+                    }
+                    // No answer, or one that is not the expected JSON, is shown as an error too.
+                    if (jsonData == null || jsonData.error == true)
                     {
                         IsBusy = false;
-                        await Application.Current.MainPage.DisplayAlert("Erreur", jsonData.message, null,
+                        await Application.Current.MainPage.DisplayAlert("Erreur", jsonData?.message ?? "Une erreur est survenue, veuillez réessayer", null,
                             "OK");
 
                         Application.Current.Properties["checked"] = false;
@@ -85,7 +93,6 @@ namespace CalroRo.Mobile.ViewModels
                             Application.Current.Properties["token"] = token;
                             SharedTools.Token = token;
                             Application.Current.Properties["username"] = UserName;
-                            Application.Current.Properties["password"] = Password;
                             Application.Current.Properties["checked"] = IsChecked;
                             await this.PushPageAsNewInstanceAsync<RootPageModel>();
                         }

@@ -85,11 +85,18 @@ namespace CalroRo.Mobile.ViewModels
                     // 000 characters.
                     var bytes = new byte[stream.Length];
                     await stream.ReadAsync(bytes, 0, (int)stream.Length);
+                    file.Dispose();
                     string base64 = System.Convert.ToBase64String(bytes);
                     var data = new List<KeyValuePair<string, string>>();
                     data.Add(new KeyValuePair<string, string>("id", Xamarin.Forms.Application.Current.Properties["contact_id"].ToString()));
                     data.Add(new KeyValuePair<string, string>("image", base64));
                     HttpResponseMessage response = await RestClient<LoginModel>.PostImageDataAsync(SharedData.UpdateUserPicture, data);
+                    // Without an answer, or with an error status, the picture is not kept.
+                    if (response == null || !response.IsSuccessStatusCode)
+                    {
+                        await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("Erreur", "Une erreur est survenue, veuillez réessayer", null, "OK");
+                        return;
+                    }
                     Xamarin.Forms.Application.Current.Properties["ImageUser"] = base64;
                     // MessagingCenter matches subscribers on the sender type, so one "Refresh" is
                     // sent as MasterDetailPage and one as Page to reach both kinds of subscriber.
@@ -129,8 +136,8 @@ namespace CalroRo.Mobile.ViewModels
                 }
             });
 
-            // Posts the edited profile with "contact_id", then writes the same values back to the
-            // local properties that the constructor reads.
+            // Posts the edited profile with "contact_id", then, once the API accepts it, writes the
+            // same values back to the local properties that the constructor reads.
             ContinuerCommand = new BaseCommand(async param =>
             {
                 try
@@ -146,8 +153,13 @@ namespace CalroRo.Mobile.ViewModels
                     data.Add(new KeyValuePair<string, string>("first_name", _prenom));
                     HttpResponseMessage response = await RestClient<LoginModel>.PostDataAsync(SharedData.UpdateClientApi, data);
                     string result = await response.Content.ReadAsStringAsync();
-                    // Local values are written only after the post and the read of its body
-                    // complete without throwing.
+                    // Local values are written only when the API answers without an error.
+                    LoginModel globalResponse = Newtonsoft.Json.JsonConvert.DeserializeObject<LoginModel>(result);
+                    if (globalResponse.error)
+                    {
+                        await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("Erreur", globalResponse.message, null, "OK");
+                        return;
+                    }
                     Xamarin.Forms.Application.Current.Properties["name"] = name;
                     Xamarin.Forms.Application.Current.Properties["prenom"] = prenom;
                     Xamarin.Forms.Application.Current.Properties["email"] = email;
@@ -155,7 +167,7 @@ namespace CalroRo.Mobile.ViewModels
                 }
                 catch (Exception)
                 {
-                   
+                    await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("Erreur", "Une erreur est survenue, veuillez réessayer", null, "OK");
                 }
             });
             // Id 4 is the sign-out entry that PageMenuItemTappedCommand tests for. Id 1 is the
@@ -169,10 +181,10 @@ namespace CalroRo.Mobile.ViewModels
             // home item.
             Items = List; rubriqueSelectedItem = Items[0];
             // Only a tap on Id 4 acts here. It repeats the sign-out steps and also clears
-            // SharedTools.CustomRenderMaster. SelectedItem must be non-null when this runs.
+            // SharedTools.CustomRenderMaster. A cleared selection (null) does nothing.
             PageMenuItemTappedCommand = new BaseCommand(args =>
             {
-                if (SelectedItem.Id == 4)
+                if (SelectedItem != null && SelectedItem.Id == 4)
                 {
                     
                     try
@@ -345,8 +357,8 @@ namespace CalroRo.Mobile.ViewModels
                 {
                     (_selectedItem).Selected = true;
                 }
-                // A null value reaches this check and throws NullReferenceException.
-                if (!(_selectedItem.Id.Equals(1) ))
+                // A null value (the selection cleared) leaves the home item unflagged.
+                if (_selectedItem == null || !(_selectedItem.Id.Equals(1) ))
                 {
                   rubriqueSelectedItem.Selected = false;
                 }

@@ -42,15 +42,23 @@ namespace CalroRo.Mobile.ViewModels
                         // SharedTools.EmailReset must be non-null here, since Trim is called on
                         // it.
                         data.Add(new KeyValuePair<string, string>("email",SharedTools.EmailReset.Trim() ));
-                        HttpResponseMessage response = await RestClient<LoginModel>.PostDataAsync(SharedData.UpdatePwdApi, data);
-                        string result = await response.Content.ReadAsStringAsync();
-                        // The body must be JSON with an error flag and a message. An empty body
-                        // gives a null globalResponse.
-                        LoginModel globalResponse = Newtonsoft.Json.JsonConvert.DeserializeObject<LoginModel>(result);
-                        if (globalResponse.error)
+                        LoginModel globalResponse = null;
+                        try
+                        {
+                            HttpResponseMessage response = await RestClient<LoginModel>.PostDataAsync(SharedData.UpdatePwdApi, data);
+                            string result = await response.Content.ReadAsStringAsync();
+                            // The body must be JSON with an error flag and a message. An empty body
+                            // gives a null globalResponse.
+                            globalResponse = Newtonsoft.Json.JsonConvert.DeserializeObject<LoginModel>(result);
+                        }
+                        catch (Exception)
+                        {
+                        }
+                        // No answer, or one that is not the expected JSON, is shown as an error too.
+                        if (globalResponse == null || globalResponse.error)
                         {
                             IsBusy = false;
-                            await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("Erreur", globalResponse.message, null, "OK");
+                            await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("Erreur", globalResponse?.message ?? "Une erreur est survenue, veuillez réessayer", null, "OK");
                         }
                         else
                         {
@@ -60,8 +68,9 @@ namespace CalroRo.Mobile.ViewModels
                                                                                                                               null,
                                                                                          globalResponse.message);
                             // The reset state is cleared and login opened only when "OK" is
-                            // chosen. Otherwise EmailReset and CodeActivation stay set.
-                            if (cValidate.Equals("OK"))
+                            // chosen. Otherwise (the sheet dismissed gives null) EmailReset and
+                            // CodeActivation stay set.
+                            if ("OK".Equals(cValidate))
                             {
                                 SharedTools.CodeActivation = "";
                                 SharedTools.EmailReset = "";

@@ -46,15 +46,23 @@ namespace CalroRo.Mobile.ViewModels
                         data.Add(new KeyValuePair<string, string>("email", Email));
                         data.Add(new KeyValuePair<string, string>("password", Password));
 
-                        HttpResponseMessage response = await RestClient<RegisterModel>.PostDataAsync(SharedData.AddClientApi, data);
-                        string result = await response.Content.ReadAsStringAsync();
-                        // The body must deserialize to RegisterModel with error and message. On
-                        // success, client.api_key and client.client_id must be non-null, since
-                        // both are trimmed.
-                        RegisterModel globalResponse = JsonConvert.DeserializeObject<RegisterModel>(result);
-                        if (globalResponse.error)
+                        RegisterModel globalResponse = null;
+                        try
                         {
-                            await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("Erreur", globalResponse.message, null, "OK");
+                            HttpResponseMessage response = await RestClient<RegisterModel>.PostDataAsync(SharedData.AddClientApi, data);
+                            string result = await response.Content.ReadAsStringAsync();
+                            // The body must deserialize to RegisterModel with error and message. On
+                            // success, client.api_key and client.client_id must be non-null, since
+                            // both are trimmed.
+                            globalResponse = JsonConvert.DeserializeObject<RegisterModel>(result);
+                        }
+                        catch (Exception)
+                        {
+                        }
+                        // No answer, or one that is not the expected JSON, is shown as an error too.
+                        if (globalResponse == null || globalResponse.error)
+                        {
+                            await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("Erreur", globalResponse?.message ?? "Une erreur est survenue, veuillez réessayer", null, "OK");
                             IsBusy = false;
                         }
                         else

@@ -29,6 +29,8 @@ namespace CalroRo.Mobile.Views
                 Label = "Atelier Vert Example",
                 Address = "1 rue de l'Exemple, 00000 "
             };
+            // OnAppearing runs each time the page comes back: one pin, not one more each time.
+            MainMap.Pins.Clear();
             MainMap.Pins.Add(pin);
 
             // A new ContactViewModel is created every time the page appears.

@@ -3,6 +3,7 @@ using CalroRo.Mobile.Global;
 using CalroRo.Mobile.ViewModels;
 using Xamarin.Forms;
 using Xamvvm;
+using MenuItem = CalroRo.Mobile.Models.MenuItem;
 
 namespace CalroRo.Mobile.Views
 {
@@ -20,10 +21,13 @@ namespace CalroRo.Mobile.Views
             Detail = new NavigationPage(new AcceuilPage());
             NavigationPage.SetHasNavigationBar(this, false);
 
+            // The model raises SelectedItem twice for one choice; the page is built once.
+            MenuItem shown = null;
             menuModel.PropertyChanged += (s, e) =>
             {
-                if (e.PropertyName != nameof(MenuPageModel.SelectedItem)) return;
-                switch (menuModel.SelectedItem.Id)
+                if (e.PropertyName != nameof(MenuPageModel.SelectedItem) || menuModel.SelectedItem == shown) return;
+                shown = menuModel.SelectedItem;
+                switch (menuModel.SelectedItem?.Id)
                 {
                     case 1: Detail = new NavigationPage(new AcceuilPage()); break;
                     case 2: Detail = new NavigationPage((Page)SharedTools.GlobalFactory.GetPageAsNewInstance<MenuPageModel>()); break;

@@ -49,6 +49,8 @@ namespace CalroRo.Api
             });
         }
 
+        public void Stop() => _listener.Stop();
+
         void Serve(HttpListenerContext context)
         {
             var request = context.Request;
@@ -115,6 +117,8 @@ namespace CalroRo.Api
                         client["image"] = form["image"];
                         return (200, Answer(false, "Photo enregistrée"));
                     }
+                    if (form["email"] != (string)client["email"] && ByEmail(form["email"]) != null)
+                        return (200, Answer(true, "Cet email est déjà utilisé"));
                     _passwords[form["email"]] = _passwords[(string)client["email"]];
                     foreach (var key in new[] { "email", "phone", "last_name", "first_name" })
                         client[key] = form[key];

@@ -1,5 +1,7 @@
 // Stand-in for Plugin.Media (not served here): the photo gallery. It gives the file that the
 // phone stand-in was told to pick next, once, else null, as when the user cancels.
+using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Threading.Tasks;
 using Plugin.Media.Abstractions;
@@ -14,13 +16,23 @@ namespace Plugin.Media.Abstractions
         public int CompressionQuality { get; set; } = 100;
     }
 
-    public class MediaFile
+    public class MediaFile : IDisposable
     {
+        readonly List<Stream> _streams = new List<Stream>();
+
         public MediaFile(string path) => Path = path;
 
         public string Path { get; }
 
-        public Stream GetStream() => File.OpenRead(Path);
+        public Stream GetStream()
+        {
+            var stream = File.OpenRead(Path);
+            _streams.Add(stream);
+            return stream;
+        }
+
+        // Closes the streams that GetStream gave; the file stays.
+        public void Dispose() => _streams.ForEach(stream => stream.Dispose());
     }
 }
 

@@ -72,6 +72,12 @@ namespace CalroRo.Phone
                 case "tap" when words.Length == 2:
                     Tap(Numbered(words[1]));
                     break;
+                case "back" when _actionSheet != null:
+                    // Back on an action sheet dismisses it without a choice.
+                    var sheet = _actionSheet;
+                    _actionSheet = null;
+                    sheet.SetResult(null);
+                    break;
                 case "back":
                     App.MainPage.SendBackButtonPressed();
                     break;

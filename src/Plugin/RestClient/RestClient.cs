@@ -73,14 +73,13 @@ namespace Plugin.RestClient
             try
             {
                 using (HttpClient httpClient = new HttpClient())
+                using (var formContent = new MultipartFormDataContent())
                 {
-                    var formContent = new MultipartFormDataContent();
                     formContent.Add(new StringContent(content[1].Value), "image");
                     formContent.Add(new StringContent(content[0].Value), "id");
 
                     
-                    var request = new HttpClient();
-                    var result = await request.PostAsync(serviceUri, formContent);
+                    var result = await httpClient.PostAsync(serviceUri, formContent);
                     var jsonStr = result.Content.ReadAsStringAsync().Result;
                     return (result);
                 }

@@ -85,6 +85,7 @@ namespace CalroRo.Mobile.ViewModels
                     // 000 characters.
                     var bytes = new byte[stream.Length];
                     await stream.ReadAsync(bytes, 0, (int)stream.Length);
+                    stream.Dispose();
                     file.Dispose();
                     string base64 = System.Convert.ToBase64String(bytes);
                     var data = new List<KeyValuePair<string, string>>();

@@ -1,7 +1,6 @@
 // Stand-in for Plugin.Media (not served here): the photo gallery. It gives the file that the
 // phone stand-in was told to pick next, once, else null, as when the user cancels.
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Threading.Tasks;
 using Plugin.Media.Abstractions;
@@ -18,21 +17,14 @@ namespace Plugin.Media.Abstractions
 
     public class MediaFile : IDisposable
     {
-        readonly List<Stream> _streams = new List<Stream>();
-
         public MediaFile(string path) => Path = path;
 
         public string Path { get; }
 
-        public Stream GetStream()
-        {
-            var stream = File.OpenRead(Path);
-            _streams.Add(stream);
-            return stream;
-        }
+        // Each stream is the caller's to close.
+        public Stream GetStream() => File.OpenRead(Path);
 
-        // Closes the streams that GetStream gave; the file stays.
-        public void Dispose() => _streams.ForEach(stream => stream.Dispose());
+        public void Dispose() { }
     }
 }
 

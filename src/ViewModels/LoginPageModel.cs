@@ -54,9 +54,8 @@ namespace CalroRo.Mobile.ViewModels
 
                         var content = resultPostData.Content;
                         var data = await content.ReadAsStringAsync();
-                        var json = (string)data;
                         jsonData = JsonConvert.DeserializeObject<
-                         LoginModel>(json);
+                         LoginModel>(data);
                     }
                     catch (Exception)
                     {

@@ -110,8 +110,7 @@ namespace CalroRo.Mobile.ViewModels
             }
 
             
-                Rubriques products = roots;
-            Items = products.rubriques;
+            Items = roots.rubriques;
             ListRubriques = new OnPlatformList<Rubrique>();
 
             foreach (var item in Items)

@@ -80,7 +80,6 @@ namespace Plugin.RestClient
 
                     
                     var result = await httpClient.PostAsync(serviceUri, formContent);
-                    var jsonStr = result.Content.ReadAsStringAsync().Result;
                     return (result);
                 }
             }
@@ -97,9 +96,6 @@ namespace Plugin.RestClient
             client.DefaultRequestHeaders.Accept.Clear();
             client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
             
-
-            HttpContent newcontent = new StringContent(content);
-            newcontent.Headers.ContentType = new MediaTypeHeaderValue("application/json");
 
 
 

@@ -17,15 +17,14 @@ namespace CalroRo.Mobile.Views
         protected override void OnAppearing()
         {
             Distance Radius = Distance.FromKilometers(3);
-            // These are the same coordinates as the pin below, so the pin sits at the centre of
-            // the 3 km region. Change both together.
+            // The pin below stands on this position, at the centre of the 3 km region.
             Position Position = new Position(16.26067, -61.594928);  
 
             MainMap.MoveToRegion(MapSpan.FromCenterAndRadius(Position, Radius));
 
             Pin pin = new Pin
             {
-                Position = new Position(16.26067, -61.594928),
+                Position = Position,
                 Label = "Atelier Vert Example",
                 Address = "1 rue de l'Exemple, 00000 "
             };

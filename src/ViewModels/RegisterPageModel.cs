@@ -75,11 +75,11 @@ namespace CalroRo.Mobile.ViewModels
                             Xamarin.Forms.Application.Current.Properties["email"] = Email;
                             Xamarin.Forms.Application.Current.Properties["telephone"] = Phone;
                             Xamarin.Forms.Application.Current.Properties["ImageUser"] = SharedData.DefaultUserPicture;
-                            string cResponse = globalResponse.client.api_key.Trim();
+                            string token = globalResponse.client.api_key.Trim();
                             // The token is kept both in the stored properties and in
                             // SharedTools.Token.
-                            Xamarin.Forms.Application.Current.Properties["token"] = cResponse;
-                            SharedTools.Token = cResponse;
+                            Xamarin.Forms.Application.Current.Properties["token"] = token;
+                            SharedTools.Token = token;
                             // MenuPageModel sends "contact_id" as "id" for photo and profile
                             // updates.
                             Xamarin.Forms.Application.Current.Properties["contact_id"] = globalResponse.client.client_id.Trim();
